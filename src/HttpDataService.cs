@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
 using System.Web;
-using WebFormsMvp.Contrib.Data.Providers.NinjectDataProvider;
 using WebFormsMvp.Contrib.Data.Services;
-using WebFormsMvp.Contrib.Data.Services.Contracts;
-using WebFormsMvp.Contrib.Data.Services.Umbraco;
 
 namespace Umbraco.ElsaTro.UnitTesting
 {

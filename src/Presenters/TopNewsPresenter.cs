@@ -1,7 +1,6 @@
 using WebFormsMvp;
 using WebFormsMvp.Contrib.Views;
 using WebFormsMvp.Contrib.Presenters;
-using WebFormsMvp.Contrib.Events;
 using WebFormsMvp.Contrib.Data.Services;
 using WebFormsMvp.Contrib.Data.Models;
 using WebFormsMvp.Contrib.Ninject;

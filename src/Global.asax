@@ -1,0 +1,7 @@
+<%@ Application Language="C#" %>
+<script runat="server">
+    void Application_Start(object sender, EventArgs e)
+    {
+        WebFormsMvp.Binder.PresenterBinder.Factory = new Umbraco.ElsaTro.UnitTesting.NinjectKernel();
+    }
+</script>
