@@ -9,7 +9,7 @@ namespace Ninject.Core.Behavior
     // One instance per web request: the scope is the current HttpContext.
     public class OnePerRequestBehavior
     {
-        public virtual object GetScope(IContext context) { return HttpContext.Current; }
+        public object GetScope(IContext context) { return HttpContext.Current; }
     }
 }
 
