@@ -4,4 +4,9 @@
     {
         WebFormsMvp.Binder.PresenterBinder.Factory = new Umbraco.ElsaTro.UnitTesting.NinjectKernel();
     }
+
+    void Application_EndRequest(object sender, EventArgs e)
+    {
+        Umbraco.ElsaTro.UnitTesting.HttpDataService.Instance.Dispose();
+    }
 </script>

@@ -9,7 +9,7 @@ namespace Umbraco.ElsaTro.UnitTesting
     /// One instance per web request, stored in HttpContext.Current.Items, so concurrent requests
     /// never share it; needs a current HttpContext.
     /// </summary>
-    public class HttpDataService
+    public class HttpDataService : IDisposable
     {
         private const string CONTEXT_KEY = "HttpDataService";
 
@@ -57,6 +57,12 @@ namespace Umbraco.ElsaTro.UnitTesting
                 }
                 return _newsService;
             }
+        }
+
+        // Called when the request ends (Global.asax), so the news service and its context do not outlive it.
+        public void Dispose()
+        {
+            if (_newsService != null) { _newsService.Dispose(); }
         }
     }
 }

@@ -90,7 +90,10 @@ public class NewsTests
         var instance = HttpDataService.Instance;
         Assert.Same(instance, HttpDataService.Instance);
         Assert.Same(instance.NewsService, instance.NewsService);
-        Assert.Equal(SiteHeadlines, instance.NewsService.GetNewsArticles().Select(a => a.Headline));
+        var headlines = instance.NewsService.GetNewsArticles().Select(a => a.Headline);
+        Assert.Equal(SiteHeadlines, headlines);
+        HttpDataService.Instance.Dispose();
+        Assert.Throws<ObjectDisposedException>(() => headlines.ToList());
         NewRequest();
         Assert.NotSame(instance, HttpDataService.Instance);
     }
