@@ -46,12 +46,8 @@ namespace Umbraco.ElsaTro.UnitTesting
         {
             // The query is deferred, so nothing is read until the caller enumerates, and that must
             // happen before the service is disposed.
-            IEnumerable<NewsArticle> articles = from article in ctx.NewsArticles
-                                                select article;
-
-            // Cast is needed because IEnumerable of a class is not treated as IEnumerable of its
-            // interface under .NET 3.5.
-            return articles.Cast<INewsArticle>();
+            return from article in ctx.NewsArticles
+                   select article;
         }
 
         public INewsArticle GetNewsArticle(int id)
